@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Both methods are empty, so this component has no behaviour.
+/// </summary>
+public class item_rotator : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
