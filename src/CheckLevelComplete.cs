@@ -4,11 +4,11 @@ public class CheckLevelComplete : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        // This runs every frame, so TaskComplete repeats each frame while no "Police" object
-        // exists.
+        // Once no "Police" object is left, the task completes and this component disables itself.
         if (GameObject.Find("Police") == null)
         {
             GameManager.Instance.TaskComplete();
+            enabled = false;
         }
 	}
 }

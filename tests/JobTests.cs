@@ -103,6 +103,19 @@ public class JobTests : SceneTest
     }
 
     [Fact]
+    public void LevelCompletesOnceWhenNoPoliceIsLeft()
+    {
+        GameObject police = new GameObject("Police");
+        new GameObject("LevelCheck", typeof(CheckLevelComplete));
+        Engine.Run(0.1f);
+        Assert.Equal(1, game.Objectives);
+
+        UnityEngine.Object.Destroy(police);
+        Engine.Run(0.1f);
+        Assert.Equal(2, game.Objectives);
+    }
+
+    [Fact]
     public void ShotTargetDiesAndCompletesOnce()
     {
         GameObject target = new GameObject("Target", typeof(Animator), typeof(GetDamge));
