@@ -9,12 +9,14 @@ using System.Reflection;
 
 namespace UnityEngine;
 
-public class HeaderAttribute(string header) : Attribute
+public class HeaderAttribute : Attribute
 {
+    public HeaderAttribute(string header) { }
 }
 
-public class RangeAttribute(float min, float max) : Attribute
+public class RangeAttribute : Attribute
 {
+    public RangeAttribute(float min, float max) { }
 }
 
 public static class Debug
