@@ -10,7 +10,7 @@ public class GetDamge : MonoBehaviour
     {
         Debug.Log(col.gameObject.tag);
 
-        if (col.gameObject.tag == "bullet")
+        if (col.gameObject.tag == "bullet" && enabled)
         {
             Debug.Log("HELLO BULLET");
             gameObject.GetComponent<Animator>().Play("Death");

@@ -163,12 +163,12 @@ public class GameObject : Object
 
     public bool CompareTag(string tag) => this.tag == tag;
 
-    // Delivers a message such as OnTriggerEnter to the enabled scripts of an active object.
+    // Delivers a message such as OnTriggerEnter to the scripts of an active object, disabled ones too.
     public void SendMessage(string methodName, object value = null)
     {
         foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToList())
         {
-            if (activeSelf && m.enabled)
+            if (activeSelf)
             {
                 m.Call(methodName, value);
             }
