@@ -55,6 +55,8 @@ public class AIBehaviour : vObjectDamage
 
     private WaitForSeconds StateDelay;
 
+    private IEnumerator Attack;
+
     void Start()
     {
         Self = GetComponent<Transform>();
@@ -78,7 +80,10 @@ public class AIBehaviour : vObjectDamage
         }
         else
         {
-            StopCoroutine(StartAttack());
+            if (Attack != null)
+            {
+                StopCoroutine(Attack);
+            }
             isAttacking = false;
 
             ChangeAIState(States.IDLE);
@@ -133,7 +138,7 @@ public class AIBehaviour : vObjectDamage
         if(Target && !isAttacking)
         {
             isAttacking = true;
-            StartCoroutine(StartAttack());
+            StartCoroutine(Attack = StartAttack());
 
         }
     }
@@ -164,7 +169,7 @@ public class AIBehaviour : vObjectDamage
             }
             else
             {
-                StopCoroutine(StartAttack());
+                StopCoroutine(Attack);
                 isAttacking = false;
                 ChangeAIState(States.IDLE);
             }
@@ -220,7 +225,10 @@ public class AIBehaviour : vObjectDamage
     {
         if (col.gameObject.CompareTag("Player"))
         {
-            StopCoroutine(StartAttack());
+            if (Attack != null)
+            {
+                StopCoroutine(Attack);
+            }
             isAttacking = false;
 
             ChangeAIState(States.IDLE);
@@ -243,6 +251,7 @@ public class AIBehaviour : vObjectDamage
         if (isAlive)
         {
             isAlive = false;
+            isAttacking = false;
 
             if (DeadReplacement)
             {

@@ -68,11 +68,15 @@ public class JobTests : SceneTest
         AIBehaviour guard = Guard(null);
         GameObject player = Player(5);
         Enter(guard, player);
+        Engine.Run(1);
+        player.transform.position = new Vector3(0, 0, 20);
+        Engine.Frame();
+        player.transform.position = new Vector3(0, 0, 5);
         Engine.Run(3);
         Assert.Equal(player.transform, guard.Target);
         Assert.Equal("ATTACK", guard.GetComponent<Animator>().state);
         Assert.True(guard.MuzzleFlash.activeSelf);
-        Assert.Equal(100 - 2 * guard.damage, Health(player));
+        Assert.Equal(100 - 3 * guard.damage, Health(player));
 
         player.transform.position = new Vector3(0, 0, 20);
         guard.gameObject.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
@@ -80,7 +84,7 @@ public class JobTests : SceneTest
         Engine.Run(4);
         Assert.Equal(AIBehaviour.States.IDLE, guard.AIState);
         Assert.Equal("IDLE", guard.GetComponent<Animator>().state);
-        Assert.Equal(100 - 2 * guard.damage, Health(player));
+        Assert.Equal(100 - 3 * guard.damage, Health(player));
     }
 
     [Fact]
