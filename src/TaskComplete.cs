@@ -7,6 +7,7 @@ public class TaskComplete : MonoBehaviour {
     public GameObject fireobject;
     public GameObject carparkcam;
     GameObject stlcar;
+    bool fireplaying;
 
 
     void OnTriggerEnter(Collider col)
@@ -30,7 +31,10 @@ public class TaskComplete : MonoBehaviour {
             // 6, arriving on foot does nothing here.
             if (GameManager.Instance.CurrentLevel == 3 && GameManager.Instance.Objectives == 1)
             {
-                StartCoroutine(Ag_laa_duyo(4f));
+                if (!fireplaying)
+                {
+                    StartCoroutine(Ag_laa_duyo(4f));
+                }
             }
             else if (GameManager.Instance.CurrentLevel != 6)
             {
@@ -98,11 +102,13 @@ public class TaskComplete : MonoBehaviour {
 
     IEnumerator Ag_laa_duyo(float time)
     {
+        fireplaying = true;
         firecam.SetActive(true);
         fireobject.SetActive(true);
         GetComponent<MeshRenderer>().enabled = false;
 
         yield return new WaitForSeconds(time);
         GameManager.Instance.TaskComplete();
+        fireplaying = false;
     }
 }

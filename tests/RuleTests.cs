@@ -49,6 +49,7 @@ public class RuleTests : SceneTest
         objective.firecam = new GameObject("FireCamera") { activeSelf = false };
         objective.fireobject = new GameObject("Fire") { activeSelf = false };
         Enter(objective, Player(0));
+        Enter(objective, Player(0));
         Assert.True(objective.firecam.activeSelf && objective.fireobject.activeSelf);
         Assert.False(objective.GetComponent<MeshRenderer>().enabled);
         Engine.Run(3.9f);
