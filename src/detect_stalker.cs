@@ -1,13 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Fails the mission when the player is level in z (within 0.1) but more than 50 away in x.
+/// Fails the mission when the player is level in z (within 0.1, or crossing it) but more than 50 away in x.
 /// </summary>
 public class detect_stalker : MonoBehaviour
 {
     GameObject player;
 
     bool on_Start;
+
+    float last_z;
 
     // Use this for initialization
     void Start()
@@ -29,13 +31,15 @@ public class detect_stalker : MonoBehaviour
         // Checks begin only after the player or the player's car enters the trigger.
         if(on_Start)
         {
-            if (Mathf.Abs(player.transform.position.z - gameObject.transform.position.z) < 0.1f)
+            float z = player.transform.position.z - gameObject.transform.position.z;
+            if (Mathf.Abs(z) < 0.1f || z * last_z < 0)
             {
                 if (Mathf.Abs(player.transform.position.x - gameObject.transform.position.x) > 50)
                 {
                     GameManager.Instance.GameLoose(0);
                 }
             }
+            last_z = z;
 
 
             // Beyond 120 in z and 50 in x the marker is hidden. Only re-entering the trigger shows

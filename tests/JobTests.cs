@@ -206,7 +206,7 @@ public class JobTests : SceneTest
     public void StalkerWatchesFromItsTriggerAndFailsTheMissionWhenLevelInZButFarInX()
     {
         GameObject car = Tagged("playerCar");
-        car.transform.position = new Vector3(60, 0, 0.05f);
+        car.transform.position = new Vector3(60, 0, -1);
         GameObject stalker = new GameObject("Stalker", typeof(bl_MiniMapItem), typeof(detect_stalker));
         stalker.GetComponent<bl_MiniMapItem>().hidden = true;
         Engine.Run(0.1f);
@@ -214,6 +214,8 @@ public class JobTests : SceneTest
 
         Enter(stalker.transform, car);
         Assert.False(stalker.GetComponent<bl_MiniMapItem>().hidden);
+        Engine.Frame();
+        car.transform.position = new Vector3(60, 0, 1);
         Engine.Frame();
         Assert.Equal(0, Time.timeScale);
 
