@@ -6,7 +6,7 @@ public class TaskComplete : MonoBehaviour {
     public GameObject firecam;
     public GameObject fireobject;
     public GameObject carparkcam;
-    GameObject stlcar;
+    GameObject stolenCar;
     bool fireplaying;
 
 
@@ -33,7 +33,7 @@ public class TaskComplete : MonoBehaviour {
             {
                 if (!fireplaying)
                 {
-                    StartCoroutine(Ag_laa_duyo(4f));
+                    StartCoroutine(WaitForFire(4f));
                 }
             }
             else if (GameManager.Instance.CurrentLevel != 6)
@@ -56,10 +56,10 @@ public class TaskComplete : MonoBehaviour {
 
         if (col.gameObject.tag == "stolenCar")
         {
-            stlcar = col.gameObject;
+            stolenCar = col.gameObject;
             // The auto-park flag is true only while the stolen car stays inside; OnTriggerExit
             // clears it.
-            stlcar.GetComponent<RCC_EnterExitCar>().car_auto_park = true;
+            stolenCar.GetComponent<RCC_EnterExitCar>().car_auto_park = true;
         }
     }
 
@@ -76,31 +76,31 @@ public class TaskComplete : MonoBehaviour {
     /// </summary>
     public void StartCarPark()
     {
-        StartCoroutine(WaitForCarPark(7f,stlcar));
+        StartCoroutine(WaitForCarPark(7f,stolenCar));
     }
 
-    IEnumerator WaitForCarPark(float time , GameObject stl)
+    IEnumerator WaitForCarPark(float time , GameObject car)
     {
         carparkcam.SetActive(true);
         // Depth 10 draws this camera over cameras with lower depth.
         carparkcam.GetComponent<Camera>().depth = 10;
         // Kinematic so physics does not push against the spline movement.
-        stl.GetComponent<Rigidbody>().isKinematic = true;
-        stl.GetComponent<SWS.splineMove>().enabled = true;
+        car.GetComponent<Rigidbody>().isKinematic = true;
+        car.GetComponent<SWS.splineMove>().enabled = true;
 
         GetComponent<MeshRenderer>().enabled = false;
         gameObject.GetComponent<bl_MiniMapItem>().HideItem();
         
         yield return new WaitForSeconds(time);
-        stl.GetComponent<bl_MiniMapItem>().HideItem();
+        car.GetComponent<bl_MiniMapItem>().HideItem();
 
         carparkcam.SetActive(false);
-        stl.gameObject.SetActive(false);
+        car.gameObject.SetActive(false);
         GameManager.Instance.TaskComplete();
 
     }
 
-    IEnumerator Ag_laa_duyo(float time)
+    IEnumerator WaitForFire(float time)
     {
         fireplaying = true;
         firecam.SetActive(true);
