@@ -7,14 +7,14 @@ public class detect_stalker : MonoBehaviour
 {
     GameObject player;
 
-    bool on_Start;
+    bool tracking;
 
     float last_z;
 
     // Use this for initialization
     void Start()
     {
-        on_Start = false ;
+        tracking = false ;
         player = GameObject.FindGameObjectWithTag("playerCar");
         // Level 5 tracks the player on foot instead of the car.
         if (GameManager.Instance.CurrentLevel == 5)
@@ -29,7 +29,7 @@ public class detect_stalker : MonoBehaviour
     void Update()
     {
         // Checks begin only after the player or the player's car enters the trigger.
-        if(on_Start)
+        if(tracking)
         {
             float z = player.transform.position.z - gameObject.transform.position.z;
             if (Mathf.Abs(z) < 0.1f || z * last_z < 0)
@@ -59,7 +59,7 @@ public class detect_stalker : MonoBehaviour
     {
         if(col.gameObject.tag == "Player" || col.gameObject.tag == "playerCar")
         {
-            on_Start = true;
+            tracking = true;
             gameObject.GetComponent<bl_MiniMapItem>().ShowItem();
         }
     }
