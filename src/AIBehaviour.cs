@@ -256,7 +256,7 @@ public class AIBehaviour : vObjectDamage
             if (DeadReplacement)
             {
                 Destroy(GetComponent<CapsuleCollider>());
-                GameObject Deadbody = Instantiate(DeadReplacement, Self.position, Self.rotation) as GameObject;
+                Instantiate(DeadReplacement, Self.position, Self.rotation);
                 gameObject.GetComponent<bl_MiniMapItem>().HideItem();
 
                 Destroy(gameObject);
